@@ -162,7 +162,8 @@ namespace Cydemex.CydemexPS.Server.DbCore
             if (accept("ORDER"))
             {
                 accept("BY");
-                int index = columns.FindIndex(column => same(column, unbracket(next())));
+                string orderBy = unbracket(next());
+                int index = columns.FindIndex(column => same(column, orderBy));
                 int direction = accept("DESC") ? -1 : 1;
                 accept("ASC");
                 result.Sort((x, y) => direction * (compare(x[index], y[index]) ?? (x[index] == null ? -1 : 1)));

@@ -610,9 +610,9 @@ namespace Plugin.UI.EvteTor
                 LinkLabel link = new LinkLabel();
                 link.Text = tool.Name;
                 link.Tag = tool;
-                link.TextAlign = ContentAlignment.MiddleRight;
+                link.TextAlign = ContentAlignment.MiddleLeft;
                 link.AutoSize = false;
-                link.Height = 13;
+                link.Height = height;
                 link.Width = 136;
                 link.Left = left;
                 link.Top = top;
