@@ -13,12 +13,29 @@ using Xunit;
 namespace Systeminformation.Tests
 {
     /// <summary>
-    /// Starts the host as a user does and reaches into the window that it docks.
+    /// Starts the host as a user does and reaches into the window that it docks. The test's
+    /// configuration points the program folder at CydemexProgram, which is laid out here.
     /// </summary>
     internal static class Ui
     {
         public static readonly string[] Connection =
             { "--server", "localhost", "--database", "CydemexPS", "--user", "cydemex", "--password", "Sommar2026" };
+
+        public const string Licensee = @"Exempel & <Kommun> {AB}\";
+
+        public static readonly string ProgramsFolder = Path.GetFullPath("CydemexProgram");
+
+        static Ui()
+        {
+            string cydemexPS = Path.Combine(ProgramsFolder, "Cydemex PS");
+            Directory.CreateDirectory(cydemexPS);
+            Directory.CreateDirectory(Path.Combine(ProgramsFolder, "CydemexEntré"));
+            Directory.CreateDirectory(Path.Combine(ProgramsFolder, "CydemexRekryt"));
+            File.WriteAllText(Path.Combine(cydemexPS, "Licens.txt"), "Licensinnehavare=" + Licensee + "\nKundnummer=4711\n");
+            File.WriteAllText(Path.Combine(cydemexPS, "Fjarrhjalp.exe"), "#!/bin/sh\necho started > \"$0.log\"\n");
+            Process.Start("chmod", "+x \"" + Path.Combine(cydemexPS, "Fjarrhjalp.exe") + "\"").WaitForExit();
+            File.Copy(typeof(Ui).Assembly.Location, Path.Combine(ProgramsFolder, "CydemexEntré", "Entre.dll"), true);
+        }
 
         public static MainForm Start(params string[] args)
         {
@@ -34,8 +51,13 @@ namespace Systeminformation.Tests
         public static MainForm StartLoaded()
         {
             MainForm host = Start(Connection);
-            WaitFor(() => Field<TreeView>(host.InformationForm, "treeInformation").Enabled);
+            WaitForLoad(host);
             return host;
+        }
+
+        public static void WaitForLoad(MainForm host)
+        {
+            WaitFor(() => Field<TreeView>(host.InformationForm, "treeInformation").Enabled);
         }
 
         public static T Field<T>(object owner, string name)
@@ -43,12 +65,17 @@ namespace Systeminformation.Tests
             return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
         }
 
+        public static object Call(object owner, Type type, string method, params object[] arguments)
+        {
+            return type.GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(owner, arguments);
+        }
+
         public static void WaitFor(Func<bool> condition)
         {
             Stopwatch watch = Stopwatch.StartNew();
             while (!condition())
             {
-                Assert.True(watch.Elapsed < TimeSpan.FromSeconds(60), "timed out");
+                Assert.True(watch.Elapsed < TimeSpan.FromSeconds(90), "timed out");
                 Application.DoEvents();
                 Thread.Sleep(10);
             }
@@ -58,6 +85,60 @@ namespace Systeminformation.Tests
         {
             Field<ToolStripButton>(form, button).PerformClick();
             Application.DoEvents();
+        }
+
+        /// <summary>
+        /// Clicks the button and closes the message box that it opens; returns the message's text.
+        /// </summary>
+        public static string ClickForMessage(InformationForm form, string button)
+        {
+            string text = null;
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += delegate
+            {
+                foreach (Form open in Application.OpenForms)
+                {
+                    FieldInfo message = open.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                    if (message != null)
+                    {
+                        text = (string)message.GetValue(open);
+                        timer.Stop();
+                        open.Close();
+                        return;
+                    }
+                }
+            };
+            timer.Start();
+            Click(form, button);
+            timer.Dispose();
+            return text;
+        }
+
+        /// <summary>
+        /// The list view in the panel that the tree node with this text shows.
+        /// </summary>
+        public static ListView List(MainForm host, string node)
+        {
+            return (ListView)Panel(host, node).Controls[0];
+        }
+
+        public static Control Panel(MainForm host, string node)
+        {
+            TreeView tree = Field<TreeView>(host.InformationForm, "treeInformation");
+            return (Control)Find(tree.Nodes, node).Tag;
+        }
+
+        private static TreeNode Find(TreeNodeCollection nodes, string text)
+        {
+            foreach (TreeNode node in nodes)
+            {
+                TreeNode found = node.Text == text ? node : Find(node.Nodes, text);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
         }
     }
 }

@@ -243,7 +243,11 @@ namespace Plugin.UI.EvteTor
             }
 
             if (listView == null)
+            {
                 listView = new ListView();
+                listView.ColumnClick += new ColumnClickEventHandler(listView_ColumnClick);
+            }
+            ThreadSafe.ListView.clear(listView);
 
             listView.View = View.Details;
             listView.Scrollable = true;
@@ -252,8 +256,6 @@ namespace Plugin.UI.EvteTor
 
             addControlToPanel(panel, listView);
             ThreadSafe.AddControl(panel, listView);
-
-            listView.ColumnClick += new ColumnClickEventHandler(listView_ColumnClick);
 
             ListViewColumnSorter.Sort(ref listView, 0, System.Windows.Forms.SortOrder.Ascending);
 
