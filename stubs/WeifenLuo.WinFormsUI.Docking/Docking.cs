@@ -33,7 +33,15 @@ namespace WeifenLuo.WinFormsUI.Docking
             dockPanel.TabStrip.Items.Add(new ToolStripLabel(TabText));
             dockPanel.TabStrip.Items.Add(new ToolStripButton("×", null, delegate { Close(); }) { Name = "close" });
             FormClosed += delegate { dockPanel.TabStrip.Items.Clear(); };
-            Show();
+            if (dockPanel.IsHandleCreated)
+            {
+                Show();
+            }
+            else
+            {
+                // as in DockPanelSuite, the content is shown, and so loaded, once the panel is
+                dockPanel.HandleCreated += delegate { dockPanel.BeginInvoke(new MethodInvoker(Show)); };
+            }
         }
     }
 

@@ -32,7 +32,7 @@ namespace Systeminformation.Tests
             Directory.CreateDirectory(Path.Combine(ProgramsFolder, "CydemexEntré"));
             Directory.CreateDirectory(Path.Combine(ProgramsFolder, "CydemexRekryt"));
             File.WriteAllText(Path.Combine(cydemexPS, "Licens.txt"), "Licensinnehavare=" + Licensee + "\nKundnummer=4711\n");
-            File.WriteAllText(Path.Combine(cydemexPS, "Fjarrhjalp.exe"), "#!/bin/sh\necho started > \"$0.log\"\n");
+            File.WriteAllText(Path.Combine(cydemexPS, "Fjarrhjalp.exe"), "#!/bin/sh\necho started > \"$(dirname \"$0\")/../started.log\"\n");
             Process.Start("chmod", "+x \"" + Path.Combine(cydemexPS, "Fjarrhjalp.exe") + "\"").WaitForExit();
             File.Copy(typeof(Ui).Assembly.Location, Path.Combine(ProgramsFolder, "CydemexEntré", "Entre.dll"), true);
         }
