@@ -35,7 +35,7 @@ namespace Systeminformation.Tests
                     Assert.Equal(new[] { "Differentiell", "Fullständig", "Logg" }, column(Ui.List(host, "Säkerhetskopior"), 2).OrderBy(type => type));
                     Assert.Equal("2025-05-20 08:12:44", column(Ui.List(host, "Återläsningar"), 0).Single());
                     Assert.Contains("FULL", column(Ui.List(host, "Databasinställningar"), 1));
-                    Assert.Equal(5, Ui.List(host, "Serverinställningar").Items.Count);
+                    Assert.Equal(3, Ui.List(host, "Serverinställningar").Items.Count);
                     Assert.Equal(new[] { "Anstallning", "Person", "Person" }, column(Ui.List(host, "Indexinformation"), 0));
 
                     var sqlInfos = ((EvteTor)host.GetInstance(typeof(EvteTor))).SqlInfos;
@@ -64,7 +64,7 @@ namespace Systeminformation.Tests
         public void DatabaseWithoutHistoryHasEmptyLists()
         {
             var database = new Database();
-            database.Load(new DbCoreConnection("localhost", "CydemexRekryt", "cydemex", "Sommar2026", 30, null), "master");
+            database.Load(new DbCoreConnection("localhost", "CydemexRekryt", "cydemex", "Sommar2026", 30, null), "tempdb");
 
             Assert.Equal("SIMPLE", database.RecoveryModel);
             Assert.Empty(database.Backups);

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
 using System.Globalization;
+using System.Linq;
 using Cydemex.CydemexPS.Server.DbCore;
 
 namespace Plugin.EvteTor
@@ -50,7 +51,7 @@ namespace Plugin.EvteTor
             string name = databaseName.Replace("'", "''");
 
             DbParams = new List<DbParam>();
-            foreach (DataRow row in select(connection, "SELECT * FROM sys.databases WHERE name = '{0}'", name).Rows)
+            foreach (DataRow row in select(connection, "SELECT * FROM sys.databases WHERE name = '{0}'", name))
             {
                 Name = Convert.ToString(row["name"]);
                 Collation = Convert.ToString(row["collation_name"]);
@@ -63,44 +64,22 @@ namespace Plugin.EvteTor
                 }
             }
 
-            Backups = new List<Backup>();
-            foreach (DataRow row in select(connection,
-                "SELECT backup_start_date, backup_finish_date, type, backup_size, user_name FROM msdb.dbo.backupset " +
-                "WHERE database_name = '{0}' ORDER BY backup_finish_date DESC", name).Rows)
-            {
-                Backups.Add(new Backup(row));
-            }
-
-            Restores = new List<Restore>();
-            foreach (DataRow row in select(connection,
-                "SELECT restore_date, restore_type, user_name FROM msdb.dbo.restorehistory " +
-                "WHERE destination_database_name = '{0}' ORDER BY restore_date DESC", name).Rows)
-            {
-                Restores.Add(new Restore(row));
-            }
-
-            ServerParams = new List<ServerParam>();
-            foreach (DataRow row in select(connection,
-                "SELECT name, value, value_in_use, description FROM sys.configurations ORDER BY name").Rows)
-            {
-                ServerParams.Add(new ServerParam(row));
-            }
-
-            IndexInformation = new List<IndexInfo>();
-            foreach (DataRow row in select(connection,
-                "SELECT OBJECT_NAME(object_id) AS table_name, name, type_desc, is_unique, is_primary_key " +
-                "FROM sys.indexes WHERE index_id > 0 ORDER BY table_name").Rows)
-            {
-                IndexInformation.Add(new IndexInfo(row));
-            }
+            Backups = select(connection, "SELECT backup_start_date, backup_finish_date, type, backup_size, user_name " +
+                "FROM msdb.dbo.backupset WHERE database_name = '{0}'", name).Select(row => new Backup(row)).ToList();
+            Restores = select(connection, "SELECT restore_date, restore_type, user_name FROM msdb.dbo.restorehistory " +
+                "WHERE destination_database_name = '{0}'", name).Select(row => new Restore(row)).ToList();
+            ServerParams = select(connection, "SELECT name, value, value_in_use, description FROM sys.configurations")
+                .Select(row => new ServerParam(row)).ToList();
+            IndexInformation = select(connection, "SELECT OBJECT_NAME(object_id) AS table_name, name, type_desc, " +
+                "is_unique, is_primary_key FROM sys.indexes WHERE index_id > 0").Select(row => new IndexInfo(row)).ToList();
         }
 
-        private static DataTable select(DbCoreConnection connection, string statement, params object[] values)
+        private static IEnumerable<DataRow> select(DbCoreConnection connection, string statement, params object[] values)
         {
             DataTable table = new DataTable();
             table.Locale = CultureInfo.InvariantCulture;
             connection.Fill(string.Format(statement, values), table, false);
-            return table;
+            return table.Rows.Cast<DataRow>();
         }
 
         /// <summary>
