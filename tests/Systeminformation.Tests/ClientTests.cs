@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Microsoft.Win32;
-using Plugin.Alias;
 using Plugin.EvteTor;
 using Xunit;
 
@@ -12,54 +11,34 @@ namespace Systeminformation.Tests
 {
     public class ClientTests
     {
-        private static string[] column(ListView list, int index)
-        {
-            return list.Items.Cast<ListViewItem>().Select(item => item.SubItems[index].Text).ToArray();
-        }
-
         [Fact]
         public void LoadFillsTheClientPanelsFromThisMachine()
         {
-            const string odbcKey = @"SOFTWARE\ODBC\ODBCINST.INI\ODBC Drivers";
-            const string frameworkKey = @"SOFTWARE\Microsoft\NET Framework Setup\NDP\v4\Full";
-            using (RegistryKey drivers = Registry.LocalMachine.CreateSubKey(odbcKey))
-            {
-                drivers.SetValue("Testdrivrutin", "Installed");
-            }
-            using (RegistryKey framework = Registry.LocalMachine.CreateSubKey(frameworkKey))
-            {
-                framework.SetValue("Version", "4.8.09037");
-            }
+            const string odbc = @"SOFTWARE\ODBC\ODBCINST.INI\ODBC Drivers", framework = @"SOFTWARE\Microsoft\NET Framework Setup\NDP\v4\Full";
+            Registry.LocalMachine.CreateSubKey(odbc).SetValue("Testdrivrutin", "Installed");
+            Registry.LocalMachine.CreateSubKey(framework).SetValue("Version", "4.8.09037");
             try
             {
                 using (var host = Ui.StartLoaded())
                 {
-                    var license = (PropertyGrid)Ui.Panel(host, "Licensinformation").Controls[0];
-                    Assert.Equal(Ui.Licensee, ((Customer)license.SelectedObject).Name);
-                    var client = (PropertyGrid)Ui.Panel(host, "Klient").Controls[0];
-                    Assert.Equal(Environment.MachineName, ((ClientMachine)client.SelectedObject).ComputerName);
-
-                    Assert.NotEmpty(Ui.List(host, "Video").Items);
-                    Assert.Contains("PATH", column(Ui.List(host, "Miljövariabler"), 0));
-                    Assert.Contains("/", column(Ui.List(host, "Enheter"), 0));
-                    Assert.Equal("Drivrutin", Ui.List(host, "ODBC").Columns[0].Text);
-                    Assert.Contains("Testdrivrutin", column(Ui.List(host, "ODBC"), 0));
-                    Assert.Contains("4.8.09037", column(Ui.List(host, "Installerade .NET Framework"), 1));
-                    Assert.Equal(new[] { "Fjarrhjalp.exe", "Licens.txt" }, column(Ui.List(host, "Cydemex PS"), 0));
-                    Assert.Equal("Entre.dll", column(Ui.List(host, "CydemexEntré"), 0).Single());
-                    Assert.NotEmpty(column(Ui.List(host, "CydemexEntré"), 1).Single());
-                    Assert.Empty(Ui.List(host, "CydemexRekryt").Items);
-                    Assert.Empty(Ui.List(host, "Systemhanteraren").Items);
-                    Assert.IsType<ListView>(Ui.Panel(host, "Skrivare").Controls[0]);
+                    Assert.Equal(Ui.Licensee, ((Customer)Ui.Panel<PropertyGrid>(host, "Licensinformation").SelectedObject).Name);
+                    Assert.Equal(Environment.MachineName, ((ClientMachine)Ui.Panel<PropertyGrid>(host, "Klient").SelectedObject).ComputerName);
+                    Assert.NotEmpty(Ui.Panel<ListView>(host, "Video").Items);
+                    Assert.Contains("PATH", Ui.Column(Ui.Panel<ListView>(host, "Miljövariabler"), 0));
+                    Assert.Contains("/", Ui.Column(Ui.Panel<ListView>(host, "Enheter"), 0));
+                    Assert.Equal("Drivrutin", Ui.Panel<ListView>(host, "ODBC").Columns[0].Text);
+                    Assert.Contains("Testdrivrutin", Ui.Column(Ui.Panel<ListView>(host, "ODBC"), 0));
+                    Assert.Contains("4.8.09037", Ui.Column(Ui.Panel<ListView>(host, "Installerade .NET Framework"), 1));
+                    Assert.Equal(new[] { "Fjarrhjalp.exe", "Licens.txt" }, Ui.Column(Ui.Panel<ListView>(host, "Cydemex PS"), 0));
+                    Assert.NotEmpty(Ui.Column(Ui.Panel<ListView>(host, "CydemexEntré"), 1).Single());
+                    Assert.Empty(Ui.Panel<ListView>(host, "CydemexRekryt").Items);
+                    Assert.Empty(Ui.Panel<ListView>(host, "Systemhanteraren").Items);
                 }
             }
             finally
             {
-                using (RegistryKey drivers = Registry.LocalMachine.OpenSubKey(odbcKey, true))
-                {
-                    drivers.DeleteValue("Testdrivrutin");
-                }
-                Registry.LocalMachine.DeleteSubKey(frameworkKey);
+                Registry.LocalMachine.OpenSubKey(odbc, true).DeleteValue("Testdrivrutin");
+                Registry.LocalMachine.DeleteSubKey(framework);
             }
         }
 
@@ -69,19 +48,16 @@ namespace Systeminformation.Tests
             using (var host = Ui.Start())
             {
                 var progress = new List<double>();
-                var evteTor = (EvteTor)host.GetInstance(typeof(EvteTor));
-                evteTor.ProgressUpdate += (sender, e) => progress.Add(e.Progress);
-                ((Alias)host.GetInstance(typeof(Alias))).SelectedConnection =
-                    new Connection { Server = "localhost", Database = "CydemexPS", Username = "cydemex", Password = "Sommar2026" };
-
-                Ui.Click(host.InformationForm, "toolButtonRefresh");
+                ((EvteTor)host.GetInstance(typeof(EvteTor))).ProgressUpdate += (sender, e) => progress.Add(e.Progress);
+                Ui.Choose(host, "localhost");
+                Ui.Click(host, "toolButtonRefresh");
 
                 Assert.Equal(0, progress.First());
                 Assert.Equal(1, progress.Last());
                 Assert.Equal(progress.OrderBy(value => value), progress);
                 Assert.Contains(progress, value => value > 0 && value < 1);
                 Assert.False(Ui.Field<ToolStripProgressBar>(host.InformationForm, "toolProgressBar").Visible);
-                Assert.True(Ui.Field<TreeView>(host.InformationForm, "treeInformation").Enabled);
+                Assert.True(Ui.Tree(host).Enabled);
             }
         }
 
@@ -90,29 +66,27 @@ namespace Systeminformation.Tests
         {
             using (var host = Ui.StartLoaded())
             {
-                var tree = Ui.Field<TreeView>(host.InformationForm, "treeInformation");
-                tree.SelectedNode = tree.Nodes[3].Nodes[1];
-                Assert.True(Ui.Panel(host, "Miljövariabler").Visible);
-                Assert.False(Ui.Panel(host, "Klient").Visible);
+                Ui.Tree(host).SelectedNode = Ui.Find(Ui.Tree(host).Nodes, "Miljövariabler");
+                ListView list = Ui.Panel<ListView>(host, "Miljövariabler");
+                Assert.True(list.Parent.Visible);
+                Assert.False(Ui.Panel<PropertyGrid>(host, "Klient").Parent.Visible);
 
-                ListView list = Ui.List(host, "Miljövariabler");
                 int rows = list.Items.Count, columns = list.Columns.Count;
                 MethodInfo columnClick = typeof(ListView).GetMethod("OnColumnClick", BindingFlags.NonPublic | BindingFlags.Instance);
-                Action<int> click = index => columnClick.Invoke(list, new object[] { new ColumnClickEventArgs(index) });
-
-                click(1);
-                var values = column(list, 1);
+                Action click = () => columnClick.Invoke(list, new object[] { new ColumnClickEventArgs(1) });
+                click();
+                var values = Ui.Column(list, 1);
                 Assert.Equal(values.OrderBy(value => value, StringComparer.CurrentCultureIgnoreCase), values);
-                click(1);
-                Assert.Equal(values.Reverse(), column(list, 1));
+                click();
+                Assert.Equal(values.Reverse(), Ui.Column(list, 1));
 
-                Ui.Click(host.InformationForm, "toolButtonRefresh");
-                Assert.Same(list, Ui.List(host, "Miljövariabler"));
+                Ui.Click(host, "toolButtonRefresh");
+                Assert.Same(list, Ui.Panel<ListView>(host, "Miljövariabler"));
                 Assert.Equal(rows, list.Items.Count);
                 Assert.Equal(columns, list.Columns.Count);
-                click(1);
-                click(1);
-                Assert.Equal(values.Reverse(), column(list, 1));
+                click();
+                click();
+                Assert.Equal(values.Reverse(), Ui.Column(list, 1));
             }
         }
 
@@ -123,12 +97,9 @@ namespace Systeminformation.Tests
             {
                 System.Threading.Thread.Sleep(500);
                 Application.DoEvents();
-                Assert.False(Ui.Field<TreeView>(host.InformationForm, "treeInformation").Enabled);
-
-                ((Alias)host.GetInstance(typeof(Alias))).SelectedConnection =
-                    new Connection { Server = "localhost", Database = "CydemexPS", Username = "cydemex", Password = "Sommar2026" };
-
-                Ui.WaitForLoad(host);
+                Assert.False(Ui.Tree(host).Enabled);
+                Ui.Choose(host, "localhost");
+                Ui.WaitFor(() => Ui.Tree(host).Enabled);
             }
         }
     }

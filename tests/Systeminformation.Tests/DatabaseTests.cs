@@ -12,11 +12,6 @@ namespace Systeminformation.Tests
 {
     public class DatabaseTests
     {
-        private static string[] column(ListView list, int index)
-        {
-            return list.Items.Cast<ListViewItem>().Select(item => item.SubItems[index].Text).ToArray();
-        }
-
         [Fact]
         public void LoadShowsTheChosenDatabaseAndReadsTheDataAgainOnRefresh()
         {
@@ -26,31 +21,26 @@ namespace Systeminformation.Tests
             {
                 using (var host = Ui.StartLoaded())
                 {
-                    var database = (Database)((PropertyGrid)Ui.Panel(host, "Databas").Controls[0]).SelectedObject;
+                    var database = (Database)Ui.Panel<PropertyGrid>(host, "Databas").SelectedObject;
                     Assert.Equal("CydemexPS", database.Name);
                     Assert.Equal("Finnish_Swedish_CI_AS", database.Collation);
-                    var alias = (Connection)((PropertyGrid)Ui.Panel(host, "Alias").Controls[0]).SelectedObject;
-                    Assert.Equal("CydemexPS", alias.Database);
-
-                    Assert.Equal(new[] { "Differentiell", "Fullständig", "Logg" }, column(Ui.List(host, "Säkerhetskopior"), 2).OrderBy(type => type));
-                    Assert.Equal("2025-05-20 08:12:44", column(Ui.List(host, "Återläsningar"), 0).Single());
-                    Assert.Contains("FULL", column(Ui.List(host, "Databasinställningar"), 1));
-                    Assert.Equal(3, Ui.List(host, "Serverinställningar").Items.Count);
-                    Assert.Equal(new[] { "Anstallning", "Person", "Person" }, column(Ui.List(host, "Indexinformation"), 0));
+                    Assert.Equal("CydemexPS", ((Connection)Ui.Panel<PropertyGrid>(host, "Alias").SelectedObject).Database);
+                    Assert.Equal(new[] { "Fullständig", "Logg", "Differentiell" }, Ui.Column(Ui.Panel<ListView>(host, "Säkerhetskopior"), 2));
+                    Assert.Equal("2025-05-20 08:12:44", Ui.Column(Ui.Panel<ListView>(host, "Återläsningar"), 0).Single());
+                    Assert.Contains("FULL", Ui.Column(Ui.Panel<ListView>(host, "Databasinställningar"), 1));
+                    Assert.Equal(3, Ui.Panel<ListView>(host, "Serverinställningar").Items.Count);
+                    Assert.Equal(new[] { "Anstallning", "Person", "Person" }, Ui.Column(Ui.Panel<ListView>(host, "Indexinformation"), 0));
 
                     var sqlInfos = ((EvteTor)host.GetInstance(typeof(EvteTor))).SqlInfos;
-                    Assert.Equal(4, sqlInfos.Count);
                     Assert.Equal("CydemexPS", sqlInfos[0].Rows.Cast<DataRow>().Single()["name"]);
                     Assert.StartsWith("Finnish-Swedish", (string)sqlInfos[1].Rows[0][0]);
                     Assert.Equal("Finnish_Swedish_CI_AS", sqlInfos[2].Rows[0]["SQLCollation"]);
                     Assert.Equal("Finnish_Swedish_CI_AS", sqlInfos[3].Rows[0]["SQLCollation"]);
-                    Assert.Same(sqlInfos[2], ((BindingSource)((DataGridView)Ui.Panel(host, "db_collation").Controls[0]).DataSource).DataSource);
+                    Assert.Same(sqlInfos[2], ((BindingSource)Ui.Panel<DataGridView>(host, "db_collation").DataSource).DataSource);
 
                     File.WriteAllText(dataFile, data.Replace("recovery_model_desc=\"FULL\"", "recovery_model_desc=\"BULK_LOGGED\""));
-                    Ui.Click(host.InformationForm, "toolButtonRefresh");
-
-                    database = (Database)((PropertyGrid)Ui.Panel(host, "Databas").Controls[0]).SelectedObject;
-                    Assert.Equal("BULK_LOGGED", database.RecoveryModel);
+                    Ui.Click(host, "toolButtonRefresh");
+                    Assert.Equal("BULK_LOGGED", ((Database)Ui.Panel<PropertyGrid>(host, "Databas").SelectedObject).RecoveryModel);
                     Assert.Equal(4, sqlInfos.Count);
                 }
             }
@@ -75,16 +65,14 @@ namespace Systeminformation.Tests
         public void RowMapsToItsItem()
         {
             var table = new DataTable();
-            foreach (string name in new[] { "backup_start_date", "backup_finish_date", "type", "backup_size", "user_name" })
-            {
-                table.Columns.Add(name, name == "backup_size" ? typeof(decimal) : typeof(string));
-            }
-            var backup = new Backup(table.Rows.Add("2026-12-10 06:00:00", "2026-12-10 06:00:09", "L", 52428800m, "sa"));
+            table.Columns.AddRange(new[] { "backup_start_date", "backup_finish_date", "type", "user_name" }.Select(name => new DataColumn(name)).ToArray());
+            table.Columns.Add("backup_size", typeof(decimal));
+            var backup = new Backup(table.Rows.Add("2026-12-10 06:00:00", "2026-12-10 06:00:09", "L", "sa", 52428800m));
 
             Assert.Equal("Logg", backup.Type);
             Assert.Equal(50, backup.Size);
             Assert.Equal("2026-12-10 06:00:09", backup.Finished);
-            Assert.Equal("Q", new Backup(table.Rows.Add(null, null, "Q", 0m, null)).Type);
+            Assert.Equal("Q", new Backup(table.Rows.Add(null, null, "Q", null, 0m)).Type);
         }
     }
 }

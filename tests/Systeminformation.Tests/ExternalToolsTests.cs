@@ -1,7 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
+using Plugin.EvteTor;
 using Plugin.UI.EvteTor;
 using Xunit;
 
@@ -17,20 +19,22 @@ namespace Systeminformation.Tests
             using (var host = Ui.StartLoaded())
             {
                 var form = host.InformationForm;
-                var links = Ui.Panel(host, "Systemverktyg").Controls.OfType<LinkLabel>().ToList();
+                var links = Ui.Field<Panel>(form, "panelSystemTools").Controls.OfType<LinkLabel>().ToList();
                 Assert.Equal(new[] { "Fjärrhjälp", "Loggboken" }, links.Select(link => link.Text));
-                Assert.Equal(((Plugin.EvteTor.EvteTor)host.GetInstance(typeof(Plugin.EvteTor.EvteTor))).ClientMachine.CydemexPSPath + "/Fjarrhjalp.exe",
+                Assert.Equal(((EvteTor)host.GetInstance(typeof(EvteTor))).ClientMachine.CydemexPSPath + "/Fjarrhjalp.exe",
                     ((ExternalTool)links[0].Tag).TranslatedPath);
                 Assert.Equal(Environment.GetFolderPath(Environment.SpecialFolder.System) + "/eventvwr.exe",
                     ((ExternalTool)links[1].Tag).TranslatedPath);
 
-                Ui.Call(form, typeof(InformationForm), "link_MouseHover", links[1], EventArgs.Empty);
+                Action<string, LinkLabel> raise = (handler, link) => typeof(InformationForm)
+                    .GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { link, EventArgs.Empty });
+                raise("link_MouseHover", links[1]);
                 Assert.Equal("Loggboken", Ui.Field<Label>(form, "labelCaption").Text);
                 Assert.StartsWith("Loggboken visar", Ui.Field<Label>(form, "labelDescription").Text);
 
-                Ui.Call(form, typeof(InformationForm), "link_Click", links[0], EventArgs.Empty);
+                raise("link_Click", links[0]);
                 Ui.WaitFor(() => File.Exists(started));
-                Ui.Call(form, typeof(InformationForm), "link_Click", links[1], EventArgs.Empty);
+                raise("link_Click", links[1]);
                 Assert.True(form.Visible);
             }
         }

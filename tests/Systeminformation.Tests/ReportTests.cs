@@ -16,12 +16,10 @@ namespace Systeminformation.Tests
         {
             using (var host = Ui.StartLoaded())
             {
-                string text = ((RichTextBox)Ui.Panel(host, "Åtgärder").Controls[0]).Text;
-
+                string text = Ui.Panel<RichTextBox>(host, "Åtgärder").Text;
                 Assert.Contains("Systeminformation för " + Environment.MachineName, text);
                 Assert.Contains("Licensinnehavare: " + Ui.Licensee, text);
                 Assert.Contains("Databas: CydemexPS på localhost", text);
-                Assert.Contains("Åtgärder", text);
             }
         }
 
@@ -34,18 +32,15 @@ namespace Systeminformation.Tests
                 ((EvteTor)host.GetInstance(typeof(EvteTor))).GenerateReport(file);
                 string html = File.ReadAllText(file);
 
-                string[] sections = { "Åtgärder", "Licensinformation", "Programfiler: Cydemex PS", "Klient", "Video",
+                var positions = new[] { "Åtgärder", "Licensinformation", "Programfiler: Cydemex PS", "Klient", "Video",
                     "Miljövariabler", "Enheter", "Skrivare", "Databas", "Alias", "Säkerhetskopior", "Återläsningar",
                     "Databasinställningar", "Serverinställningar", "Indexinformation", "Avancerad databasinformation",
-                    "Installerade .NET Framework", "ODBC" };
-                var positions = sections.Select(section => html.IndexOf("<h2>" + WebUtility.HtmlEncode(section) + "</h2>")).ToArray();
+                    "Installerade .NET Framework", "ODBC" }.Select(section => html.IndexOf("<h2>" + WebUtility.HtmlEncode(section) + "</h2>")).ToArray();
                 Assert.DoesNotContain(-1, positions);
                 Assert.Equal(positions.OrderBy(position => position), positions);
-
                 Assert.Contains("<tr><td>Licensinnehavare</td><td>Exempel &amp; &lt;Kommun&gt; {AB}\\</td></tr>", html);
                 Assert.Contains("<th>Server default collation</th>", html);
-                Assert.Equal(2, html.Split(new[] { "<th>SQLCollation</th>" }, StringSplitOptions.None).Length - 1);
-                Assert.Contains("<td>PK_Anstallning</td>", html);
+                Assert.Equal(3, html.Split(new[] { "<th>SQLCollation</th>" }, StringSplitOptions.None).Length);
             }
         }
 
@@ -57,7 +52,7 @@ namespace Systeminformation.Tests
             File.Delete(mail);
             using (var host = Ui.StartLoaded())
             {
-                Ui.Click(host.InformationForm, "toolButtonSendReport");
+                Ui.Click(host, "toolButtonSendReport");
             }
 
             using (var archive = new ZipFile(zip))

@@ -1,10 +1,11 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
-using Plugin.UI.EvteTor;
+using Plugin.Alias;
 using Systemhanteraren;
 using Xunit;
 
@@ -13,16 +14,12 @@ using Xunit;
 namespace Systeminformation.Tests
 {
     /// <summary>
-    /// Starts the host as a user does and reaches into the window that it docks. The test's
-    /// configuration points the program folder at CydemexProgram, which is laid out here.
+    /// Starts the host as a user does and reaches into its window. The test's configuration
+    /// points the program folder at CydemexProgram, laid out here.
     /// </summary>
     internal static class Ui
     {
-        public static readonly string[] Connection =
-            { "--server", "localhost", "--database", "CydemexPS", "--user", "cydemex", "--password", "Sommar2026" };
-
         public const string Licensee = @"Exempel & <Kommun> {AB}\";
-
         public static readonly string ProgramsFolder = Path.GetFullPath("CydemexProgram");
 
         static Ui()
@@ -45,19 +42,17 @@ namespace Systeminformation.Tests
             return host;
         }
 
-        /// <summary>
-        /// Starts the host with the sample connection and waits until the information is loaded.
-        /// </summary>
         public static MainForm StartLoaded()
         {
-            MainForm host = Start(Connection);
-            WaitForLoad(host);
+            MainForm host = Start("--server", "localhost", "--database", "CydemexPS", "--user", "cydemex", "--password", "Sommar2026");
+            WaitFor(() => Tree(host).Enabled);
             return host;
         }
 
-        public static void WaitForLoad(MainForm host)
+        public static void Choose(MainForm host, string server)
         {
-            WaitFor(() => Field<TreeView>(host.InformationForm, "treeInformation").Enabled);
+            ((Alias)host.GetInstance(typeof(Alias))).SelectedConnection =
+                new Connection { Server = server, Database = "CydemexPS", Username = "cydemex", Password = "Sommar2026" };
         }
 
         public static T Field<T>(object owner, string name)
@@ -65,9 +60,9 @@ namespace Systeminformation.Tests
             return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
         }
 
-        public static object Call(object owner, Type type, string method, params object[] arguments)
+        public static TreeView Tree(MainForm host)
         {
-            return type.GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(owner, arguments);
+            return Field<TreeView>(host.InformationForm, "treeInformation");
         }
 
         public static void WaitFor(Func<bool> condition)
@@ -81,22 +76,22 @@ namespace Systeminformation.Tests
             }
         }
 
-        public static void Click(InformationForm form, string button)
+        public static void Click(MainForm host, string button)
         {
-            Field<ToolStripButton>(form, button).PerformClick();
+            Field<ToolStripButton>(host.InformationForm, button).PerformClick();
             Application.DoEvents();
         }
 
         /// <summary>
-        /// Clicks the button and closes the message box that it opens; returns the message's text.
+        /// Clicks Uppdatera, closes the message box that it opens and returns the message.
         /// </summary>
-        public static string ClickForMessage(InformationForm form, string button)
+        public static string RefreshForMessage(MainForm host)
         {
             string text = null;
-            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
             timer.Tick += delegate
             {
-                foreach (Form open in Application.OpenForms)
+                foreach (Form open in Application.OpenForms.Cast<Form>().ToList())
                 {
                     FieldInfo message = open.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
                     if (message != null)
@@ -104,41 +99,32 @@ namespace Systeminformation.Tests
                         text = (string)message.GetValue(open);
                         timer.Stop();
                         open.Close();
-                        return;
                     }
                 }
             };
             timer.Start();
-            Click(form, button);
+            Click(host, "toolButtonRefresh");
             timer.Dispose();
             return text;
         }
 
         /// <summary>
-        /// The list view in the panel that the tree node with this text shows.
+        /// The first control in the panel that the tree node with this text shows.
         /// </summary>
-        public static ListView List(MainForm host, string node)
+        public static T Panel<T>(MainForm host, string node) where T : Control
         {
-            return (ListView)Panel(host, node).Controls[0];
+            return (T)((Control)Find(Tree(host).Nodes, node).Tag).Controls[0];
         }
 
-        public static Control Panel(MainForm host, string node)
+        public static string[] Column(ListView list, int index)
         {
-            TreeView tree = Field<TreeView>(host.InformationForm, "treeInformation");
-            return (Control)Find(tree.Nodes, node).Tag;
+            return list.Items.Cast<ListViewItem>().Select(item => item.SubItems[index].Text).ToArray();
         }
 
-        private static TreeNode Find(TreeNodeCollection nodes, string text)
+        public static TreeNode Find(TreeNodeCollection nodes, string text)
         {
-            foreach (TreeNode node in nodes)
-            {
-                TreeNode found = node.Text == text ? node : Find(node.Nodes, text);
-                if (found != null)
-                {
-                    return found;
-                }
-            }
-            return null;
+            return nodes.Cast<TreeNode>().Select(node => node.Text == text ? node : Find(node.Nodes, text))
+                .FirstOrDefault(node => node != null);
         }
     }
 }

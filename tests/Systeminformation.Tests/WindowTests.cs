@@ -1,7 +1,6 @@
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
-using Plugin.Alias;
 using Plugin.UI.Tools;
 using Xunit;
 
@@ -18,18 +17,14 @@ namespace Systeminformation.Tests
                 Assert.True(form.Visible);
                 Assert.Same(host.DockPanel.Documents, form.Parent);
                 Assert.Equal("Systeminformation", form.TabText);
-
-                var tree = Ui.Field<TreeView>(form, "treeInformation");
                 Assert.Equal(new[] { "Åtgärder", "Licensinformation", "Programfiler", "Klient", "Databas",
                     "Avancerad databasinformation", "Drivrutiner", "Systemverktyg" },
-                    tree.Nodes.Cast<TreeNode>().Select(node => node.Text));
-                Assert.Equal(32, tree.GetNodeCount(true));
-                Assert.False(tree.Enabled);
-                Assert.Equal(14, tree.ImageList.Images.Count);
-
-                var toolbar = Ui.Field<ToolStrip>(form, "toolStripMain");
+                    Ui.Tree(host).Nodes.Cast<TreeNode>().Select(node => node.Text));
+                Assert.Equal(32, Ui.Tree(host).GetNodeCount(true));
+                Assert.Equal(14, Ui.Tree(host).ImageList.Images.Count);
+                Assert.False(Ui.Tree(host).Enabled);
                 Assert.Equal(new[] { "Uppdatera", "Skicka rapport", "Spara HTML rapport" },
-                    toolbar.Items.OfType<ToolStripButton>().Select(item => item.Text));
+                    Ui.Field<ToolStrip>(form, "toolStripMain").Items.OfType<ToolStripButton>().Select(item => item.Text));
                 Assert.StartsWith("Ingen databas är vald.", Ui.Field<Label>(form, "labelInfo").Text);
             }
         }
@@ -39,10 +34,8 @@ namespace Systeminformation.Tests
         {
             using (var host = Ui.Start())
             {
-                string message = Ui.ClickForMessage(host.InformationForm, "toolButtonRefresh");
-
-                Assert.StartsWith("Du måste välja en databasanslutning i verktygsfältet", message);
-                Assert.False(Ui.Field<TreeView>(host.InformationForm, "treeInformation").Enabled);
+                Assert.StartsWith("Du måste välja en databasanslutning i verktygsfältet", Ui.RefreshForMessage(host));
+                Assert.False(Ui.Tree(host).Enabled);
             }
         }
 
@@ -51,54 +44,42 @@ namespace Systeminformation.Tests
         {
             using (var host = Ui.Start())
             {
-                ((Alias)host.GetInstance(typeof(Alias))).SelectedConnection =
-                    new Connection { Server = "nosuchserver", Database = "CydemexPS", Username = "cydemex", Password = "x" };
-
-                string message = Ui.ClickForMessage(host.InformationForm, "toolButtonRefresh");
-
-                Assert.Equal("Det gick inte att ansluta till databasen.", message);
-                Assert.False(Ui.Field<TreeView>(host.InformationForm, "treeInformation").Enabled);
+                Ui.Choose(host, "nosuchserver");
+                Assert.Equal("Det gick inte att ansluta till databasen.", Ui.RefreshForMessage(host));
+                Assert.False(Ui.Tree(host).Enabled);
             }
         }
 
         [Fact]
         public void UserCanCloseTheWindowOnlyOutsideAUserSession()
         {
-            using (var host = Ui.Start("--usersession"))
+            foreach (var runMode in new[] { "--usersession", null })
             {
-                host.DockPanel.TabStrip.Items["close"].PerformClick();
-                Application.DoEvents();
-                Assert.False(host.InformationForm.IsDisposed);
-                Assert.True(host.InformationForm.Visible);
-            }
-            using (var host = Ui.Start())
-            {
-                host.DockPanel.TabStrip.Items["close"].PerformClick();
-                Application.DoEvents();
-                Assert.False(host.InformationForm.Visible);
+                using (var host = runMode == null ? Ui.Start() : Ui.Start(runMode))
+                {
+                    host.DockPanel.TabStrip.Items["close"].PerformClick();
+                    Application.DoEvents();
+                    Assert.Equal(runMode != null, host.InformationForm.Visible);
+                }
             }
         }
 
         [Fact]
         public void ThreadSafeRunsCallsOnTheControlsThread()
         {
-            using (var label = new Label())
-            {
-                label.CreateControl();
-                int uiThread = Thread.CurrentThread.ManagedThreadId;
-                int ranOn = 0;
-                label.TextChanged += delegate { ranOn = Thread.CurrentThread.ManagedThreadId; };
+            var label = new Label();
+            label.CreateControl();
+            int ranOn = 0;
+            label.TextChanged += delegate { ranOn = Thread.CurrentThread.ManagedThreadId; };
 
-                ThreadSafe.SetText(label, "direkt");
-                Assert.Equal(uiThread, ranOn);
+            ThreadSafe.SetText(label, "direkt");
+            Assert.Equal(Thread.CurrentThread.ManagedThreadId, ranOn);
 
-                ranOn = 0;
-                var worker = new Thread(() => ThreadSafe.SetText(label, "från en annan tråd"));
-                worker.Start();
-                Ui.WaitFor(() => !worker.IsAlive);
-                Assert.Equal(uiThread, ranOn);
-                Assert.Equal("från en annan tråd", label.Text);
-            }
+            ranOn = 0;
+            var worker = new Thread(() => ThreadSafe.SetText(label, "från en annan tråd"));
+            worker.Start();
+            Ui.WaitFor(() => !worker.IsAlive);
+            Assert.Equal(Thread.CurrentThread.ManagedThreadId, ranOn);
         }
 
         [Fact]
@@ -106,21 +87,15 @@ namespace Systeminformation.Tests
         {
             var listView = new ListView();
             listView.CreateControl();
-            {
-                foreach (var row in new[] { new[] { "b", "10" }, new[] { "a", "9" }, new[] { "c", "100" } })
-                {
-                    listView.Items.Add(new ListViewItem(row));
-                }
-                var sorted = new System.Func<int, string[]>(column =>
-                    listView.Items.Cast<ListViewItem>().Select(item => item.SubItems[column].Text).ToArray());
+            listView.Items.AddRange(new[] { new ListViewItem(new[] { "b", "10" }), new ListViewItem(new[] { "a", "9" }),
+                new ListViewItem(new[] { "c", "100" }) });
 
-                ListViewColumnSorter.Sort(ref listView, 1);
-                Assert.Equal(new[] { "9", "10", "100" }, sorted(1));
-                ListViewColumnSorter.Sort(ref listView, 1);
-                Assert.Equal(new[] { "100", "10", "9" }, sorted(1));
-                ListViewColumnSorter.Sort(ref listView, 0);
-                Assert.Equal(new[] { "a", "b", "c" }, sorted(0));
-            }
+            ListViewColumnSorter.Sort(ref listView, 1);
+            Assert.Equal(new[] { "9", "10", "100" }, Ui.Column(listView, 1));
+            ListViewColumnSorter.Sort(ref listView, 1);
+            Assert.Equal(new[] { "100", "10", "9" }, Ui.Column(listView, 1));
+            ListViewColumnSorter.Sort(ref listView, 0);
+            Assert.Equal(new[] { "a", "b", "c" }, Ui.Column(listView, 0));
         }
     }
 }

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Reflection;
 using System.Text;
@@ -178,28 +179,25 @@ namespace Plugin.EvteTor
         {
             html.Append("<h2>").Append(encode(caption)).Append("</h2>\n<table border=\"1\">\n");
             IEnumerable list = data as IEnumerable;
-            if (list == null)
+            if (list == null && data != null)
             {
-                if (data != null)
+                foreach (PropertyDescriptor property in TypeDescriptor.GetProperties(data, new Attribute[] { BrowsableAttribute.Yes }))
                 {
-                    foreach (PropertyDescriptor property in TypeDescriptor.GetProperties(data, new Attribute[] { BrowsableAttribute.Yes }))
-                    {
-                        addRow(html, "td", property.DisplayName, property.GetValue(data));
-                    }
+                    addRow(html, "td", property.DisplayName, property.GetValue(data));
                 }
             }
-            else
+            else if (list != null)
             {
                 bool first = true;
                 foreach (object item in list)
                 {
-                    PropertyDescriptorCollection properties = TypeDescriptor.GetProperties(item);
+                    List<PropertyDescriptor> properties = TypeDescriptor.GetProperties(item).Cast<PropertyDescriptor>().ToList();
                     if (first)
                     {
-                        addRow(html, "th", properties, delegate(PropertyDescriptor property) { return property.DisplayName; });
+                        addRow(html, "th", properties.Select(property => property.DisplayName).ToArray());
                         first = false;
                     }
-                    addRow(html, "td", properties, delegate(PropertyDescriptor property) { return property.GetValue(item); });
+                    addRow(html, "td", properties.Select(property => property.GetValue(item)).ToArray());
                 }
             }
             html.Append("</table>\n");
@@ -208,28 +206,22 @@ namespace Plugin.EvteTor
         private static void addTable(StringBuilder html, DataTable table)
         {
             html.Append("<table border=\"1\">\n");
-            addRow(html, "th", table.Columns, delegate(DataColumn column) { return column.ColumnName; });
+            addRow(html, "th", table.Columns.Cast<DataColumn>().Select(column => column.ColumnName).ToArray());
             foreach (DataRow row in table.Rows)
             {
-                addRow(html, "td", row.ItemArray, delegate(object value) { return value; });
+                addRow(html, "td", row.ItemArray);
             }
             html.Append("</table>\n");
         }
 
-        private static void addRow<T>(StringBuilder html, string cell, IEnumerable values, Func<T, object> getValue)
-        {
-            html.Append("<tr>");
-            foreach (T value in values)
-            {
-                html.Append('<').Append(cell).Append('>').Append(encode(Convert.ToString(getValue(value))))
-                    .Append("</").Append(cell).Append('>');
-            }
-            html.Append("</tr>\n");
-        }
-
         private static void addRow(StringBuilder html, string cell, params object[] values)
         {
-            addRow(html, cell, values, delegate(object value) { return value; });
+            html.Append("<tr>");
+            foreach (object value in values)
+            {
+                html.AppendFormat("<{0}>{1}</{0}>", cell, encode(Convert.ToString(value)));
+            }
+            html.Append("</tr>\n");
         }
 
         private static string encode(string text)
