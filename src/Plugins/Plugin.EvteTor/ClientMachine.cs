@@ -17,16 +17,11 @@ namespace Plugin.EvteTor
     public class ClientMachine
     {
         /// <summary>
-        /// Inställningen i värdprogrammets konfigurationsfil som anger mappen med Cydemex-programmen.
-        /// </summary>
-        public const string ProgramsFolderSetting = "CydemexProgramsFolder";
-
-        /// <summary>
         /// Filen i Cydemex PS-mappen som anger licensinnehavaren.
         /// </summary>
         public const string LicenseFile = "Licens.txt";
 
-        private string programsFolder = ConfigurationManager.AppSettings[ProgramsFolderSetting] ?? string.Empty;
+        private string programsFolder = ConfigurationManager.AppSettings["CydemexProgramsFolder"] ?? string.Empty;
 
         [DisplayName("Datornamn")]
         public string ComputerName
@@ -42,46 +37,32 @@ namespace Plugin.EvteTor
 
         [Browsable(false)]
         public Customer Customer { get; private set; }
-
         [Browsable(false)]
         public List<VideoInformation> Video { get; private set; }
-
         [Browsable(false)]
         public List<EnvironmentVariable> EnvironmentVariables { get; private set; }
-
         [Browsable(false)]
         public List<DriveInformation> Drives { get; private set; }
-
         [Browsable(false)]
         public List<Printer> Printers { get; private set; }
-
         [Browsable(false)]
         public List<Framework> Frameworks { get; private set; }
-
         [Browsable(false)]
         public List<OdbcDriver> DriversODBC { get; private set; }
-
         [Browsable(false)]
         public List<ProgramFile> CydemexPSProgramFiles { get; private set; }
-
         [Browsable(false)]
         public List<ProgramFile> CydemexEntreProgramFiles { get; private set; }
-
         [Browsable(false)]
         public List<ProgramFile> CydemexPSServicesProgramFiles { get; private set; }
-
         [Browsable(false)]
         public List<ProgramFile> CydemexRekrytProgramFiles { get; private set; }
-
         [Browsable(false)]
         public List<ProgramFile> CydemexRekrytKonfigurationProgramFiles { get; private set; }
-
         [Browsable(false)]
         public List<ProgramFile> CydemexRekrytWebServicesProgramFiles { get; private set; }
-
         [Browsable(false)]
         public List<ProgramFile> CydemexRekrytWebServicesKonfigurationProgramFiles { get; private set; }
-
         [Browsable(false)]
         public List<ProgramFile> SystemManagerProgramFiles { get; private set; }
 
