@@ -152,8 +152,7 @@ namespace Cydemex.CydemexPS.Server.DbCore
                     .Select(login => attribute(login, "name")).FirstOrDefault(),
                 value(row, "database_id"),
                 value(row, "create_date"),
-                string.Format("Status={0}, Updateability={1}, UserAccess={2}, Recovery={3}, Collation={4}",
-                    value(row, "state_desc"), value(row, "is_read_only") == "1" ? "READ_ONLY" : "READ_WRITE",
+                string.Format("Status={0}, UserAccess={1}, Recovery={2}, Collation={3}", value(row, "state_desc"),
                     value(row, "user_access_desc"), value(row, "recovery_model_desc"), value(row, "collation_name")),
                 value(row, "compatibility_level") }).ToList();
         }

@@ -55,16 +55,11 @@ namespace Plugin.UI.Tools
             message.Subject = subject;
             message.NoteText = body;
             message.RecipCount = recipients.Count;
-            message.Recips = allocate(recipients, delegate(string address)
-            {
-                return new MapiRecipDesc { RecipClass = MAPI_TO, Name = address, Address = "SMTP:" + address };
-            });
+            message.Recips = allocate(recipients.ConvertAll(address =>
+                new MapiRecipDesc { RecipClass = MAPI_TO, Name = address, Address = "SMTP:" + address }));
             message.FileCount = files.Count;
-            message.Files = allocate(files, delegate(string file)
-            {
-                return new MapiFileDesc { Position = -1, PathName = file, FileName = Path.GetFileName(file) };
-            });
-
+            message.Files = allocate(files.ConvertAll(file =>
+                new MapiFileDesc { Position = -1, PathName = file, FileName = Path.GetFileName(file) }));
             try
             {
                 int error = MAPISendMail(IntPtr.Zero, IntPtr.Zero, message, MAPI_LOGON_UI | MAPI_DIALOG, 0);
@@ -75,31 +70,30 @@ namespace Plugin.UI.Tools
             }
             finally
             {
-                free<MapiRecipDesc>(message.Recips, recipients.Count);
-                free<MapiFileDesc>(message.Files, files.Count);
+                free(message.Recips, recipients.Count, typeof(MapiRecipDesc));
+                free(message.Files, files.Count, typeof(MapiFileDesc));
             }
         }
 
         /// <summary>
-        /// Lägger strukturerna för värdena efter varandra i ett minnesblock.
+        /// Lägger strukturerna efter varandra i ett minnesblock.
         /// </summary>
-        private static IntPtr allocate<T>(List<string> values, Converter<string, T> create)
+        private static IntPtr allocate<T>(List<T> structures)
         {
             int size = Marshal.SizeOf(typeof(T));
-            IntPtr block = Marshal.AllocHGlobal(Math.Max(1, size * values.Count));
-            for (int i = 0; i < values.Count; i++)
+            IntPtr block = Marshal.AllocHGlobal(size * structures.Count + 1);
+            for (int i = 0; i < structures.Count; i++)
             {
-                Marshal.StructureToPtr(create(values[i]), new IntPtr(block.ToInt64() + i * size), false);
+                Marshal.StructureToPtr(structures[i], block + i * size, false);
             }
             return block;
         }
 
-        private static void free<T>(IntPtr block, int count)
+        private static void free(IntPtr block, int count, Type type)
         {
-            int size = Marshal.SizeOf(typeof(T));
             for (int i = 0; i < count; i++)
             {
-                Marshal.DestroyStructure(new IntPtr(block.ToInt64() + i * size), typeof(T));
+                Marshal.DestroyStructure(block + i * Marshal.SizeOf(type), type);
             }
             Marshal.FreeHGlobal(block);
         }
