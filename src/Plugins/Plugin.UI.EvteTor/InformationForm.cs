@@ -246,6 +246,7 @@ namespace Plugin.UI.EvteTor
             {
                 listView = new ListView();
                 listView.ColumnClick += new ColumnClickEventHandler(listView_ColumnClick);
+                listView.VisibleChanged += new EventHandler(listView_VisibleChanged);
             }
             ThreadSafe.ListView.clear(listView);
 
@@ -753,6 +754,20 @@ namespace Plugin.UI.EvteTor
             {
                 ListView listView = (ListView)sender;
                 ListViewColumnSorter.Sort(ref listView, e.Column);
+            }
+        }
+
+        /// <summary>
+        /// Under Mono visas inte kolumnrubrikerna för en lista som fylldes medan den var dold,
+        /// förrän listan ritas upp på nytt.
+        /// </summary>
+        static void listView_VisibleChanged(object sender, EventArgs e)
+        {
+            ListView listView = (ListView)sender;
+            if (listView.Visible)
+            {
+                listView.View = View.List;
+                listView.View = View.Details;
             }
         }
 
