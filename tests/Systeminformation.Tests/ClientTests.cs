@@ -73,20 +73,20 @@ namespace Systeminformation.Tests
 
                 int rows = list.Items.Count, columns = list.Columns.Count;
                 MethodInfo columnClick = typeof(ListView).GetMethod("OnColumnClick", BindingFlags.NonPublic | BindingFlags.Instance);
-                Action click = () => columnClick.Invoke(list, new object[] { new ColumnClickEventArgs(1) });
+                Action click = () => columnClick.Invoke(list, new object[] { new ColumnClickEventArgs(0) });
+                var names = Ui.Column(list, 0);
+                Assert.Equal(names.OrderBy(name => name, StringComparer.CurrentCultureIgnoreCase), names);
                 click();
-                var values = Ui.Column(list, 1);
-                Assert.Equal(values.OrderBy(value => value, StringComparer.CurrentCultureIgnoreCase), values);
+                Assert.Equal(names.Reverse(), Ui.Column(list, 0));
                 click();
-                Assert.Equal(values.Reverse(), Ui.Column(list, 1));
+                Assert.Equal(names, Ui.Column(list, 0));
 
                 Ui.Click(host, "toolButtonRefresh");
                 Assert.Same(list, Ui.Panel<ListView>(host, "Miljövariabler"));
                 Assert.Equal(rows, list.Items.Count);
                 Assert.Equal(columns, list.Columns.Count);
                 click();
-                click();
-                Assert.Equal(values.Reverse(), Ui.Column(list, 1));
+                Assert.Equal(names.Reverse(), Ui.Column(list, 0));
             }
         }
 
