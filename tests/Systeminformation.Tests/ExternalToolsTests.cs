@@ -19,6 +19,7 @@ namespace Systeminformation.Tests
             using (var host = Ui.StartLoaded())
             {
                 var form = host.InformationForm;
+                Ui.Click(host, "toolButtonRefresh");
                 var links = Ui.Field<Panel>(form, "panelSystemTools").Controls.OfType<LinkLabel>().ToList();
                 Assert.Equal(new[] { "Fjärrhjälp", "Loggboken" }, links.Select(link => link.Text));
                 Assert.Equal(((EvteTor)host.GetInstance(typeof(EvteTor))).ClientMachine.CydemexPSPath + "/Fjarrhjalp.exe",

@@ -594,7 +594,7 @@ namespace Plugin.UI.EvteTor
             LoadExternalTools();
 
             //ta bort existerande kontroller
-            foreach (Control control in panelSystemTools.Controls)
+            foreach (Control control in new ArrayList(panelSystemTools.Controls))
             {
                 if (control is LinkLabel)
                 {
