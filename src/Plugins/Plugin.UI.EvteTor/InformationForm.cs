@@ -793,8 +793,6 @@ namespace Plugin.UI.EvteTor
 
         #endregion
 
-        #region Part 2
-
         private void toolStripMain_Resize(object sender, EventArgs e)
         {
 
@@ -812,8 +810,6 @@ namespace Plugin.UI.EvteTor
         private void InformationForm_ResizeEnd(object sender, EventArgs e)
         {
         }
-
-        #endregion
 
         #region External tools
 
