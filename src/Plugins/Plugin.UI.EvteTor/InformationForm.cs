@@ -91,12 +91,12 @@ namespace Plugin.UI.EvteTor
         private Panel panelDbCollation;
         private Panel panelTempDbCollation;
 
-        public InformationForm(EvteTorUI evteTor)
+        public InformationForm(EvteTorUI evteTorUI)
         {
             InitializeComponent();
 
-            evteTorUI = evteTor;
-            alias = (Plugin.Alias.Alias)evteTor.Host.GetInstance(typeof(Plugin.Alias.Alias));
+            this.evteTorUI = evteTorUI;
+            alias = (Plugin.Alias.Alias)evteTorUI.Host.GetInstance(typeof(Plugin.Alias.Alias));
         }
      
         Plugin.EvteTor.EvteTor evteTor;
@@ -199,29 +199,29 @@ namespace Plugin.UI.EvteTor
         /// <returns></returns>
         private static RichTextBox getRichTextBoxForPanel(Panel panel)
         {
-            RichTextBox RichTextBox = null;
+            RichTextBox richTextBox = null;
 
             foreach (Control control in panel.Controls)
             {
                 if (control is RichTextBox)
                 {
-                    RichTextBox = (RichTextBox)control;
+                    richTextBox = (RichTextBox)control;
                     break;
                 }
             }
 
-            if (RichTextBox == null)
+            if (richTextBox == null)
             {
-                RichTextBox = new RichTextBox();
+                richTextBox = new RichTextBox();
             }
 
-            RichTextBox.BorderStyle = BorderStyle.FixedSingle;
-            RichTextBox.ReadOnly = true;
-            RichTextBox.BackColor = Color.White;
+            richTextBox.BorderStyle = BorderStyle.FixedSingle;
+            richTextBox.ReadOnly = true;
+            richTextBox.BackColor = Color.White;
 
-            ThreadSafe.AddControl(panel, RichTextBox);
+            ThreadSafe.AddControl(panel, richTextBox);
 
-            return RichTextBox;
+            return richTextBox;
         }
 
         /// <summary>
@@ -333,14 +333,14 @@ namespace Plugin.UI.EvteTor
                 ColumnHeaderAutoResizeStyle.ColumnContent);
         }
 
-        private string getItemString(object p)
+        private string getItemString(object value)
         {
-            if (p == null)
+            if (value == null)
             {
                 return null;
             }
 
-            return p.ToString();
+            return value.ToString();
         }
 
 
@@ -678,8 +678,8 @@ namespace Plugin.UI.EvteTor
 
             // Summering
             addTab("Åtgärder", 0, out tabSummary, ref panelSummary);
-            RichTextBox RichTextBox = getRichTextBoxForPanel(panelSummary);
-            addControlToPanel(panelSummary, RichTextBox);
+            RichTextBox richTextBox = getRichTextBoxForPanel(panelSummary);
+            addControlToPanel(panelSummary, richTextBox);
 
             //Licensinformation
             addTab("Licensinformation", 1, out tabLicense, ref panelLicense);
